@@ -11,7 +11,6 @@ using EVElution.Controllers;
 using EVElution.Models;
 using EVElution.Models.Entities.Loot;
 using EVElution.Models.Entities.NPC;
-using EVElution.Models.Entities.Players;
 using System;
 using System.Linq;
 
@@ -63,7 +62,10 @@ namespace EVElution.Behaviors
                     ))
                     .OrderBy(t => t.Distance);
 
-                var target = new Entity(orderedWrecks.First().ID);
+                // A module with no wreck left to take leaves the frame to the next module.
+                var nearestWreck = orderedWrecks.FirstOrDefault();
+                if (nearestWreck == null) continue;
+                var target = new Entity(nearestWreck.ID);
 
                 // A wreck that is still being locked ends the whole frame, not just this module,
                 // so the remaining modules wait for the next frame.

@@ -1,0 +1,10 @@
+namespace EVElution.Controllers
+{
+    public enum DroneType
+    {
+        Combat,
+        EWAR,
+        Mining,
+        Salvage
+    }
+}

@@ -1,0 +1,11 @@
+namespace EVElution.Controllers
+{
+    public enum EntityMode
+    {
+        Aligned,
+        Approaching,
+        Stopped,
+        Warping,
+        Orbiting
+    }
+}

@@ -1,0 +1,19 @@
+namespace EVElution.Controllers
+{
+    public enum ModuleType
+    {
+        EnergyTurret,
+        ProjectileTurret,
+        HybridTurret,
+        MissleLauncher,
+        PrecursorWeapon,
+        ArmorHardener,
+        ArmorRepairer,
+        Bastion,
+        ShieldExtender,
+        ShieldHardener,
+        Afterburner,
+        Salvager,
+        TractorBeam
+    }
+}
