@@ -84,7 +84,8 @@ namespace EVElution.Tests
             Assert.Contains("[Info] Behavior: Salvaging", Play(2));
             Assert.Equal(3, world.Modules[1].Target);
 
-            world.Entities.Clear();
+            world.InSpace = false;
+            world.Entities.Add(npc);
             log = Play(2);
             Assert.Equal(1, log.Split('\n').Count(l => l.Contains("Behavior: Chillin'")));
             Assert.DoesNotContain("Drones returning", log);
@@ -111,7 +112,11 @@ namespace EVElution.Tests
             Assert.True(afterburner.IsActive);
             Assert.DoesNotContain(world.Drones, d => d.InSpace);
 
-            Assert.Contains("Drones engaging target", Play());
+            weapon.IsActive = false;
+            var log = Play();
+            Assert.Contains("Drones engaging target", log);
+            Assert.DoesNotContain("Locking", log);
+            Assert.True(weapon.IsActive);
             Assert.Equal(new long[] { 501 }, world.Drones.Where(d => d.InSpace).Select(d => d.ID));
             Assert.Equal(1, world.Drones[0].TargetID);
 
@@ -200,6 +205,7 @@ namespace EVElution.Tests
             Play();
             Assert.Equal(1, salvager.Target);
             Assert.Equal(2, tractor.Target);
+            Assert.Equal(2, world.ActiveTarget);
         }
 
         [Fact]
