@@ -5,7 +5,6 @@ using EVElution.Controllers;
 using EVElution.Models;
 using EVElution.Properties;
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Xunit;
@@ -43,14 +42,19 @@ namespace EVElution.Tests
         }
 
         /// <summary>Plays frames and returns what the program and the world printed.</summary>
-        private string Play(int frames = 1)
+        private string Play(int frames = 1) => Printed(() =>
+        {
+            for (int i = 0; i < frames; i++) World.PlayFrame(++frame);
+        });
+
+        private static string Printed(Action action)
         {
             var console = Console.Out;
             var output = new StringWriter();
             Console.SetOut(output);
             try
             {
-                for (int i = 0; i < frames; i++) World.PlayFrame(++frame);
+                action();
             }
             finally
             {
@@ -261,16 +265,15 @@ namespace EVElution.Tests
 
             movement.AlignTo(station);
             Assert.Equal(0, world.Me.Mode);
-            var console = Console.Out;
-            var output = new StringWriter();
-            Console.SetOut(output);
-            movement.Warp(station);
-            movement.Warp(npc);
-            world.Me.Mode = 0;
-            movement.Warp(npc);
-            Console.SetOut(console);
+            var log = Printed(() =>
+            {
+                movement.Warp(station);
+                movement.Warp(npc);
+                world.Me.Mode = 0;
+                movement.Warp(npc);
+            });
             Assert.Equal(new[] { "[world] warp to and dock at E2", "[Info] Warping to E2", "[world] warp to E1", "[Info] Warping to E1" },
-                output.ToString().Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries));
+                log.Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries));
 
             world.Me.Mode = 7;
             Assert.Throws<Exception>(() => movement.GetEntityMode(new Me().ToEntity));

@@ -42,8 +42,10 @@ namespace EVElution.Controllers
                     continue;
                 }
 
+                if (entity.GroupID != CargoContainerGroup && entity.GroupID != WreckGroup) continue;
+
                 var container = new LootContainer { ID = entity.ID, Name = entity.Name, Distance = entity.Distance };
-                if ((entity.GroupID == CargoContainerGroup || entity.GroupID == WreckGroup) && !entity.IsWreckEmpty)
+                if (!entity.IsWreckEmpty)
                 {
                     LootContainers.Add(container);
                 }
