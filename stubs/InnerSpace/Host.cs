@@ -27,7 +27,8 @@ namespace InnerSpace
             var domain = AppDomain.CurrentDomain;
             World.Load((string)domain.GetData("world"));
             domain.ExecuteAssembly((string)domain.GetData("program"));
-            for (int frame = 1; frame <= (int)domain.GetData("frames"); frame++)
+            var frames = (int)domain.GetData("frames");
+            for (int frame = 1; frame <= frames; frame++)
             {
                 World.PlayFrame(frame);
             }
