@@ -1,9 +1,9 @@
 /*
  * Keeps the ship's defensive modules in the wanted state on each frame while the DefenseEnabled
- * setting is on. Hardeners are switched on whenever they are online and idle. The armor repairer
- * and shield extender are switched on or off by comparing missing hit points from
- * StatusController.ShipStats with what the module provides. Each module is looked up on the live
- * ship by the slot name stored in ModuleController.Modules.
+ * setting is on. Hardeners and the bastion module are switched on whenever they are online and
+ * idle. The armor repairer and shield extender are switched on or off by comparing missing hit
+ * points from StatusController.ShipStats with what the module provides. Each module is looked up
+ * on the live ship by the slot name stored in ModuleController.Modules.
  */
 using EVE.ISXEVE;
 using EVElution.Controllers;
@@ -71,16 +71,10 @@ namespace EVElution.Behaviors
                     {
                         var eveModule = myShip.Module(module.ModuleSlot.ToString());
 
-                        // An online, idle module is activated and an active one is deactivated, so
-                        // its state flips on every frame this branch is reached.
+                        // An online, idle module is activated and then left on, as a hardener is.
                         if (!eveModule.IsActive && eveModule.IsOnline)
                         {
                             eveModule.Activate();
-
-                        }
-                        else if (eveModule.IsActive)
-                        {
-                            eveModule.Deactivate();
 
                         }
                     }

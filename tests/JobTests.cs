@@ -148,6 +148,7 @@ namespace EVElution.Tests
             var repairer = Fit("LoSlot0", 62);
             repairer.ArmorHPRepaired = 400;
             var hardener = Fit("LoSlot1", 328);
+            var bastion = Fit("LoSlot2", 515);
             var extender = Fit("MedSlot0", 38);
             extender.ShieldBonus = 300;
             extender.IsActive = true;
@@ -162,6 +163,7 @@ namespace EVElution.Tests
             world.Armor = 4800;
             Play();
             Assert.False(repairer.IsActive);
+            Assert.True(bastion.IsActive);
 
             Settings.Default["DefenseEnabled"] = false;
             world.Armor = 1000;
