@@ -30,11 +30,11 @@ namespace EVElution.Behaviors
         private DroneController DroneController { get; set; }
 
 
-        public CombatBehavior(LogController logController, ModuleController moduleController, DroneController droneController, EntityController targetController, PropulsionBehavior propulsionBehavior, DefenseBehavior defenseBehavior, TargetingBehavior targetingBehavior, MovementBehavior movementBehavior)
+        public CombatBehavior(LogController logController, ModuleController moduleController, DroneController droneController, EntityController entityController, PropulsionBehavior propulsionBehavior, DefenseBehavior defenseBehavior, TargetingBehavior targetingBehavior, MovementBehavior movementBehavior)
         {
             LogController = logController;
             ModuleController = moduleController;
-            EntityController = targetController;
+            EntityController = entityController;
             TargetingBehavior = targetingBehavior;
             MovementBehavior = movementBehavior;
             DefenseBehavior = defenseBehavior;

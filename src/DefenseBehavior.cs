@@ -49,20 +49,20 @@ namespace EVElution.Behaviors
                         var eveModule = myShip.Module(module.ModuleSlot.ToString());
 
                         double currentArmor = StatusController.ShipStats.ArmorCurrent;
-                        // maxArmor holds the missing armor, total minus current. Example: total
-                        // 5000 and current 4200 give 800, so with ArmorHPRepaired 400 the repairer
+                        // missingArmor is total minus current. Example: total 5000 and current
+                        // 4200 give 800, so with ArmorHPRepaired 400 the repairer
                         // is activated. At current 4800 (200 missing) an active repairer is
                         // deactivated. When the missing amount equals the repair amount, neither
                         // branch runs.
-                        double maxArmor = StatusController.ShipStats.ArmorTotal - currentArmor;
+                        double missingArmor = StatusController.ShipStats.ArmorTotal - currentArmor;
 
                         // Modules already deactivating are skipped in both branches, so a pending
                         // deactivation is not met with a new command.
-                        if (maxArmor > eveModule.ArmorHPRepaired && !eveModule.IsActive && !eveModule.IsDeactivating && eveModule.IsOnline)
+                        if (missingArmor > eveModule.ArmorHPRepaired && !eveModule.IsActive && !eveModule.IsDeactivating && eveModule.IsOnline)
                         {
                             eveModule.Activate();
                         }
-                        else if (maxArmor < eveModule.ArmorHPRepaired && eveModule.IsActive && !eveModule.IsDeactivating && eveModule.IsOnline)
+                        else if (missingArmor < eveModule.ArmorHPRepaired && eveModule.IsActive && !eveModule.IsDeactivating && eveModule.IsOnline)
                         {
                             eveModule.Deactivate();
                         }
@@ -82,15 +82,15 @@ namespace EVElution.Behaviors
                     {
                         var eveModule = myShip.Module(module.ModuleSlot.ToString());
                         double currentShield = StatusController.ShipStats.ShieldCurrent;
-                        // Same rule as the repairer, with maxShield holding the missing shield and
-                        // compared against ShieldBonus.
-                        double maxShield = StatusController.ShipStats.ShieldTotal - currentShield;
+                        // Same rule as the repairer, with missingShield compared against
+                        // ShieldBonus.
+                        double missingShield = StatusController.ShipStats.ShieldTotal - currentShield;
 
-                        if (maxShield > eveModule.ShieldBonus && !eveModule.IsActive && !eveModule.IsDeactivating && eveModule.IsOnline)
+                        if (missingShield > eveModule.ShieldBonus && !eveModule.IsActive && !eveModule.IsDeactivating && eveModule.IsOnline)
                         {
                             eveModule.Activate();
                         }
-                        else if (maxShield < eveModule.ShieldBonus && eveModule.IsActive && !eveModule.IsDeactivating && eveModule.IsOnline)
+                        else if (missingShield < eveModule.ShieldBonus && eveModule.IsActive && !eveModule.IsDeactivating && eveModule.IsOnline)
                         {
                             eveModule.Deactivate();
                         }

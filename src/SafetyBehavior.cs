@@ -62,7 +62,7 @@ namespace EVElution.Behaviors
             // Returns true when any one of the nine alliance, corp and personal standings is
             // strictly below the minimum. Example: with a minimum of 0, a single MeToPilot of -5
             // flags the pilot even when every other standing is positive.
-            var shouldWarpOut = false;
+            var hasBadStanding = false;
             int minimumStanding = Properties.Settings.Default.MinimumStanding;
 
             if (standing.AllianceToAlliance < minimumStanding ||
@@ -76,11 +76,11 @@ namespace EVElution.Behaviors
                     standing.MeToPilot < minimumStanding
                 )
             {
-                shouldWarpOut = true;
+                hasBadStanding = true;
             }
 
 
-            return shouldWarpOut;
+            return hasBadStanding;
         }
     }
 }
