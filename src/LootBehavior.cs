@@ -39,10 +39,9 @@ namespace EVElution.Behaviors
 
                 if (container.Distance < 2000) {
 
-                    var eve = new EVE.ISXEVE.EVE();
                     // The inventory window reference is taken before Open; LootAll then acts on
                     // that window, and Close ends the loot step for this frame.
-                    var inventory = EVEWindow.GetInventoryWindow() as EVEWindow;
+                    var inventory = EVEWindow.GetInventoryWindow();
                     container.Open();
                     inventory.LootAll();
                     inventory.Close();

@@ -34,7 +34,6 @@ namespace EVElution.Behaviors
             DefenseBehavior = defenseBehavior;
             LogController = logController;
             PropulsionBehavior = propulsionBehavior;
-            PropulsionBehavior = propulsionBehavior;
             FrameActionScheduler = frameActionScheduler;
 
         }
@@ -42,7 +41,6 @@ namespace EVElution.Behaviors
         public override void OnFrame()
         {
             TargetingBehavior.TargetSalvage();
-            var me = new Me();
             var myShip = new MyShip();
 
             PropulsionBehavior.OnFrame();
