@@ -14,7 +14,7 @@ using Xunit;
 namespace EVElution.Tests
 {
     /// <summary>Each test starts the program on a world built here and plays frames, as the host does.</summary>
-    public class JobTests : IDisposable
+    public class BotTests : IDisposable
     {
         private readonly World world = new World { InSpace = true, Armor = 5000, MaxArmor = 5000, Shield = 1000, MaxShield = 1000 };
         private int frame;
